@@ -9,7 +9,7 @@ namespace ReportingSample
 
     public partial class MainWindow : Window
     {
-        protected void GenerateReport(string templatePath, string format, string outputPath, string outputFileName, MyDataSource data)
+        protected void GenerateReportFromPackage(string templatePath, string format, string outputPath, string outputFileName, MyDataSource data)
         {
             // The file name is also used as a folder, e.g. "out" and "Sales" give
             // out\Sales\Sales.pdf for PDF output.
@@ -46,7 +46,7 @@ namespace ReportingSample
                     if (groupHeaderItem is Telerik.Reporting.SubReport)
                     {
                         Telerik.Reporting.SubReport subReport = (Telerik.Reporting.SubReport)groupHeaderItem;
-                        BindDataToSubReports(objectDataSource, subReport);
+                        BindDataToInstanceSubReports(objectDataSource, subReport);
                     }
                 }
             }
@@ -82,7 +82,7 @@ namespace ReportingSample
         /// source as the main report; only subreports whose source is an in-memory report instance
         /// are bound.
         /// </summary>
-        protected void BindDataToSubReports(ObjectDataSource objectDataSource, Telerik.Reporting.SubReport subReport)
+        protected void BindDataToInstanceSubReports(ObjectDataSource objectDataSource, Telerik.Reporting.SubReport subReport)
         {
             // Subreports loaded from a file or type name yield null here and are skipped.
             Telerik.Reporting.Report innerReport = (subReport.ReportSource as Telerik.Reporting.InstanceReportSource)?.ReportDocument as Telerik.Reporting.Report;
@@ -96,7 +96,7 @@ namespace ReportingSample
                     if (item.GetType() == typeof(Telerik.Reporting.SubReport))
                     {
                         Telerik.Reporting.SubReport childSubReport = (Telerik.Reporting.SubReport)item;
-                        BindDataToSubReports(objectDataSource, childSubReport);
+                        BindDataToInstanceSubReports(objectDataSource, childSubReport);
                     }
                 }
 
