@@ -9,6 +9,11 @@ namespace ReportingSample
 
     public partial class MainWindow : Window
     {
+        private void PackageButton_Click(object sender, RoutedEventArgs e)
+        {
+            GenerateReportFromPackage(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Report2.trdp"), "PDF", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "output"), "Report2", new MyDataSource());
+        }
+
         protected void GenerateReportFromPackage(string templatePath, string format, string outputPath, string outputFileName, MyDataSource data)
         {
             // The file name is also used as a folder, e.g. "out" and "Sales" give
@@ -33,7 +38,7 @@ namespace ReportingSample
             ObjectDataSource objectDataSource = new ObjectDataSource()
             {
                 DataSource = data,
-                DataMember = "GetReportDataSource",
+                DataMember = "GetData",
             };
             report.DataSource = objectDataSource;
 

@@ -23,7 +23,7 @@ namespace ReportingSample
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             var myData = new MyDataSource();
-            GenerateReport(@"C:\Users\VALNOTEC\source\repos\ReportingSample\Report1.trdx", "PPTX", @"C:\Users\VALNOTEC\Desktop\output", "test.pptx", myData);
+            GenerateReport(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Report1.trdx"), "PPTX", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "output"), "test.pptx", myData);
         }
 
         protected void GenerateReport(string templatePath, string format, string outputPath, string outputFileName,  MyDataSource data)
@@ -108,8 +108,8 @@ namespace ReportingSample
 
         protected void BindDataToSubReports(ObjectDataSource objectDataSource, SubReport subReport)
         {
-            // The subreport's source, as text, is taken as a file name relative to this folder.
-            string trdpPath = Path.Combine(@"C:\Users\VALNOTEC\source\repos\ReportingSample\", subReport.ReportSource.ToString());
+            // The subreport's source, as text, is taken as a file name relative to the application folder.
+            string trdpPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, subReport.ReportSource.ToString());
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.IgnoreWhitespace = true;
 
