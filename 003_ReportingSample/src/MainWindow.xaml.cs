@@ -103,6 +103,7 @@ namespace ReportingSample
             }
             catch (Exception ex)
             {
+                this.txtBlkNotifications.Text = ex.Message;
             }
         }
 
