@@ -56,17 +56,16 @@ namespace ReportingSample
                     {
                         if (dataItem.DataSource != null)
                         {
-                            // Each table that has its own data source hands its DataMember and
-                            // parameters to the one shared report-level source, then is pointed at
-                            // that source.
-                            objectDataSource.DataMember = ((ObjectDataSource)dataItem.DataSource).DataMember;
+                            // Each table that has its own data source gets a source of its own over
+                            // the same data, with its DataMember and parameters.
+                            ObjectDataSource tableDataSource = new ObjectDataSource(data, ((ObjectDataSource)dataItem.DataSource).DataMember);
 
                             foreach (var param in ((ObjectDataSource)dataItem.DataSource).Parameters)
                             {
-                                objectDataSource.Parameters.Add(param);
+                                tableDataSource.Parameters.Add(param);
                             }
 
-                            dataItem.DataSource = objectDataSource;
+                            dataItem.DataSource = tableDataSource;
                         }
                     }
                 }
