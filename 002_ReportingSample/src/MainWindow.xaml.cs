@@ -83,7 +83,7 @@ namespace ReportingSample
             }
         }
         /// <summary>
-        /// Points a subreport, and every subreport nested in its report's items, at the same data
+        /// Points a subreport, and every subreport nested in its report's sections, at the same data
         /// source as the main report; only subreports whose source is an in-memory report instance
         /// are bound.
         /// </summary>
@@ -95,7 +95,7 @@ namespace ReportingSample
             {
                 innerReport.DataSource = objectDataSource;
 
-                foreach (Telerik.Reporting.ReportItemBase item in innerReport.Items)
+                foreach (Telerik.Reporting.ReportItemBase item in innerReport.Items.Find(typeof(Telerik.Reporting.SubReport), true))
                 {
                     // Exact type match, so subclasses of SubReport are not descended into.
                     if (item.GetType() == typeof(Telerik.Reporting.SubReport))
