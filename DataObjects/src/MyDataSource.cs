@@ -9,13 +9,13 @@ namespace DataObjects
 		/// This instance initializer can use the static arrays declared below because static fields
 		/// are initialized before any instance is constructed.
 		/// </summary>
-		protected MyData[] _data = new MyData[] { new MyData("1", "title1", _strings1, 1, 1.0),
-                                                  new MyData("2", "title2", _strings2, 2, 2.0) };
+		protected MyData[] _data = new MyData[] { new MyData("1", "title1", _descriptions1, 1, 1.0),
+                                                  new MyData("2", "title2", _descriptions2, 2, 2.0) };
 
-        private static SubClass[] _strings1 = new SubClass[] { new SubClass("Jane", "Doe"), 
+        private static SubClass[] _descriptions1 = new SubClass[] { new SubClass("Jane", "Doe"), 
                                                     new SubClass("John", "Roe") };
 
-        private static SubClass[] _strings2 = new SubClass[] { new SubClass("222", "333"), 
+        private static SubClass[] _descriptions2 = new SubClass[] { new SubClass("222", "333"), 
                                                     new SubClass("sfsdf", "dfsdvf") };
 
         /// <summary>
@@ -30,8 +30,7 @@ namespace DataObjects
         /// </summary>
         public IList<SubClass> GetSubData(string iddd)
         {
-            var strings = _data.FirstOrDefault(d => d.Id == iddd)?.Description;
-            return strings;
+            return _data.FirstOrDefault(d => d.Id == iddd)?.Description;
         }
 	}
 }
