@@ -22,8 +22,7 @@ namespace ReportingSample
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            var myData = new MyDataSource();
-            GenerateReport(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Report1.trdx"), "PPTX", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "output"), "test.pptx", myData);
+            GenerateReport(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Report1.trdx"), "PPTX", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "output"), "test.pptx", new MyDataSource());
         }
 
         protected void GenerateReport(string templatePath, string format, string outputPath, string outputFileName,  MyDataSource data)
@@ -32,12 +31,11 @@ namespace ReportingSample
             {
                 ReportProcessor reportProcessor = new ReportProcessor();
 
-                string trdpPath = templatePath;
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.IgnoreWhitespace = true;
 
                 Report report;
-                using (XmlReader xmlReader = XmlReader.Create(trdpPath, settings))
+                using (XmlReader xmlReader = XmlReader.Create(templatePath, settings))
                 {
                     ReportXmlSerializer xmlSerializer = new ReportXmlSerializer();
                     report = (Report)xmlSerializer.Deserialize(xmlReader);
@@ -48,7 +46,7 @@ namespace ReportingSample
                 report.DataSource = objectDataSource;
 
                 // The recursive flag makes the search include tables nested inside other items.
-                ReportItemBase[] items = report.Items.Find(typeof(Telerik.Reporting.Table), true) as ReportItemBase[]; //lists items in a collection
+                ReportItemBase[] items = report.Items.Find(typeof(Telerik.Reporting.Table), true); //lists items in a collection
                 foreach (ReportItemBase item in items)
                 {
                     DataItem dataItem = item as DataItem;
@@ -109,20 +107,18 @@ namespace ReportingSample
         protected void BindDataToSubReports(ObjectDataSource objectDataSource, SubReport subReport)
         {
             // The subreport's source, as text, is taken as a file name relative to the application folder.
-            string trdpPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, subReport.ReportSource.ToString());
+            string templatePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, subReport.ReportSource.ToString());
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.IgnoreWhitespace = true;
 
-            using (XmlReader xmlReader = XmlReader.Create(trdpPath, settings))
+            using (XmlReader xmlReader = XmlReader.Create(templatePath, settings))
             {
                 ReportXmlSerializer xmlSerializer = new ReportXmlSerializer();
                 Report report = (Report)xmlSerializer.Deserialize(xmlReader);
 
                 // The subreport template must carry an ObjectDataSource here; any other source
                 // type makes this cast throw.
-                var objDS = ((ObjectDataSource)report.DataSource);
-                var objDSParameters = objDS.Parameters;
-                foreach (var param in (objDSParameters))
+                foreach (var param in ((ObjectDataSource)report.DataSource).Parameters)
                 {
                     objectDataSource.Parameters.Add(param);
                 }
